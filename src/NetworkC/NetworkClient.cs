@@ -1,0 +1,88 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Windows;
+using System.Windows.Browser;
+
+namespace NetworkC
+{
+    public class NetworkClient
+    {
+        private Socket socket = null;
+        private DnsEndPoint endPoint = null;
+
+        private const int Receive = 1;
+        private const int Send = 0;
+
+        public void ClientStart()
+        {
+            endPoint = new DnsEndPoint("chatserver.example", 4530);
+            socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            SocketAsyncEventArgs eve = new SocketAsyncEventArgs();
+            eve.UserToken = socket;
+            eve.RemoteEndPoint = endPoint;
+            eve.Completed += new EventHandler<SocketAsyncEventArgs>(OnSocketConnectCompleted);
+            socket.ConnectAsync(eve);
+        }
+
+        private void OnSocketConnectCompleted(object sender, SocketAsyncEventArgs e)
+        {
+            if (e.SocketError == SocketError.Success)
+            {
+                byte[] buffer = new byte[1024];
+                e.SetBuffer(buffer, 0, buffer.Length);
+                e.Completed -= OnSocketConnectCompleted;
+                e.Completed += OnSocketReceive;
+                Socket socket = (Socket)e.UserToken;
+                socket.ReceiveAsync(e);
+            }
+            else
+            {
+                SilverlightSocketClient.Page.Instance.Dispatcher.BeginInvoke(() =>
+                    HtmlPage.Window.Alert(e.SocketError.ToString()));
+            }
+        }
+
+        private void OnSend(object sender, SocketAsyncEventArgs e)
+        {
+
+        }
+
+        internal string DataSend(string message)
+        {
+            if (socket.Connected)
+            {
+                byte[] buffer = Encoding.UTF8.GetBytes(message);
+
+                SocketAsyncEventArgs eve = new SocketAsyncEventArgs();
+                eve.SetBuffer(buffer, 0, buffer.Length);
+                eve.UserToken = socket;
+                eve.RemoteEndPoint = endPoint;
+                eve.Completed += new EventHandler<SocketAsyncEventArgs>(OnSend);
+                socket.SendAsync(eve);
+                return Encoding.UTF8.GetString(eve.Buffer, eve.Offset, eve.BytesTransferred);
+            }
+            else
+            {
+                throw new System.Net.Sockets.SocketException(10057);
+            }
+        }
+
+        private void OnSocketReceive(object sender, SocketAsyncEventArgs e)
+        {
+            try
+            {
+                SilverlightSocketClient.Page.Instance.logicClient.NetworkReceiveMsg(Encoding.UTF8.GetString(e.Buffer, e.Offset, e.BytesTransferred));
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                Socket socket = (Socket)e.UserToken;
+                socket.ReceiveAsync(e);
+            }
+        }
+    }
+}
