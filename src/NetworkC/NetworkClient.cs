@@ -23,7 +23,8 @@ namespace NetworkC
             eve.UserToken = socket;
             eve.RemoteEndPoint = endPoint;
             eve.Completed += new EventHandler<SocketAsyncEventArgs>(OnSocketConnectCompleted);
-            socket.ConnectAsync(eve);
+            if (!socket.ConnectAsync(eve))
+                OnSocketConnectCompleted(socket, eve);
         }
 
         private void OnSocketConnectCompleted(object sender, SocketAsyncEventArgs e)
@@ -73,7 +74,8 @@ namespace NetworkC
         {
             try
             {
-                SilverlightSocketClient.Page.Instance.logicClient.NetworkReceiveMsg(Encoding.UTF8.GetString(e.Buffer, e.Offset, e.BytesTransferred));
+                foreach (string message in Encoding.UTF8.GetString(e.Buffer, e.Offset, e.BytesTransferred).Split(new[] { "<?xml" }, StringSplitOptions.RemoveEmptyEntries))
+                    SilverlightSocketClient.Page.Instance.logicClient.NetworkReceiveMsg("<?xml" + message);
             }
             catch (Exception)
             {
@@ -81,7 +83,8 @@ namespace NetworkC
             finally
             {
                 Socket socket = (Socket)e.UserToken;
-                socket.ReceiveAsync(e);
+                if (e.BytesTransferred > 0 && !socket.ReceiveAsync(e))
+                    OnSocketReceive(sender, e);
             }
         }
     }
