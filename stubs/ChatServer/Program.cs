@@ -61,6 +61,7 @@ namespace ChatServer
         {
             lock (accounts)
             {
+                Account account;
                 switch (XElement.Parse(xml).Name.LocalName)
                 {
                     case nameof(ChatData):
@@ -77,7 +78,7 @@ namespace ChatServer
                             Console.WriteLine("register refused: ID " + register.ID + " is taken");
                             break;
                         }
-                        var account = new Account { ActiveCode = Random.Shared.Next(100000, 1000000).ToString(), Password = Guid.NewGuid().ToString("N").Substring(0, 8) };
+                        account = new Account { ActiveCode = Random.Shared.Next(100000, 1000000).ToString(), Password = Guid.NewGuid().ToString("N").Substring(0, 8) };
                         accounts[register.ID] = account;
                         Console.WriteLine("mail to " + register.EMailAddress + ": ID " + register.ID + ", activation code " + account.ActiveCode + ", password " + account.Password);
                         break;
