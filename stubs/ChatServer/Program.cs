@@ -67,9 +67,10 @@ namespace ChatServer
                     case nameof(ChatData):
                         var chat = new ChatDataManager(xml).chatData;
                         Console.WriteLine("chat: [" + chat.NickName + "] " + chat.ChatMsg);
+                        var relayed = Encoding.UTF8.GetBytes(xml);
                         lock (clients)
                             foreach (var each in clients)
-                                each.Send(Encoding.UTF8.GetBytes(xml));
+                                each.Send(relayed);
                         break;
                     case nameof(RegisterData):
                         var register = new RegisterDataManager(xml).RegisterData;
