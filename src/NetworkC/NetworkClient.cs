@@ -4,6 +4,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
+using System.Xml;
+using System.Xml.Linq;
 
 namespace NetworkC
 {
@@ -11,6 +13,8 @@ namespace NetworkC
     {
         private Socket socket = null;
         private DnsEndPoint endPoint = null;
+        private Decoder decoder = Encoding.UTF8.GetDecoder();
+        private string received = "";
 
         private const int Receive = 1;
         private const int Send = 0;
@@ -74,8 +78,22 @@ namespace NetworkC
         {
             try
             {
-                foreach (string message in Encoding.UTF8.GetString(e.Buffer, e.Offset, e.BytesTransferred).Split(new[] { "<?xml" }, StringSplitOptions.RemoveEmptyEntries))
-                    SilverlightSocketClient.Page.Instance.logicClient.NetworkReceiveMsg("<?xml" + message);
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(e.BytesTransferred)];
+                string[] messages = (received + new string(chars, 0, decoder.GetChars(e.Buffer, e.Offset, e.BytesTransferred, chars, 0))).Split(new[] { "<?xml" }, StringSplitOptions.RemoveEmptyEntries);
+                received = "";
+                foreach (string message in messages)
+                {
+                    try
+                    {
+                        XDocument.Parse("<?xml" + message);
+                        SilverlightSocketClient.Page.Instance.logicClient.NetworkReceiveMsg("<?xml" + message);
+                    }
+                    catch (XmlException)
+                    {
+                        // Not come in whole yet: it waits for the rest.
+                        received = "<?xml" + message;
+                    }
+                }
             }
             catch (Exception)
             {

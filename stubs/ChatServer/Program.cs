@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml;
 using System.Xml.Linq;
 using LogicData;
 
@@ -42,12 +43,26 @@ namespace ChatServer
         private static void Serve(Socket client)
         {
             var buffer = new byte[4096];
+            var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
+            var decoder = Encoding.UTF8.GetDecoder();
+            var received = "";
             int read;
             try
             {
                 while ((read = client.Receive(buffer)) > 0)
-                    foreach (var message in Encoding.UTF8.GetString(buffer, 0, read).Split("<?xml", StringSplitOptions.RemoveEmptyEntries))
-                        Handle(client, "<?xml" + message);
+                {
+                    var messages = (received + new string(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0))).Split("<?xml", StringSplitOptions.RemoveEmptyEntries);
+                    received = "";
+                    foreach (var message in messages)
+                        try
+                        {
+                            Handle(client, "<?xml" + message);
+                        }
+                        catch (XmlException)
+                        {
+                            received = "<?xml" + message; // not come in whole yet: it waits for the rest
+                        }
+                }
             }
             catch (Exception e)
             {

@@ -42,8 +42,11 @@ namespace SilverlightSocketClient.Tests
             Assert.Equal("", ((TextBox)Find("ChatTextBox")).Text);
             Program.Input("ChatTextBox=again");
             Program.Input("ChatButton");
-            Assert.True(SpinWait.SpinUntil(() => list.Items.Count > 1, 10000));
-            Assert.Equal(new[] { "[ann] hello", "[ann] again" }, list.Items.Cast<ListBoxItem>().Select(item => item.Content));
+            var longLine = new string('€', 1200); // comes in over several reads, with characters split between them
+            Program.Input("ChatTextBox=" + longLine);
+            Program.Input("ChatButton");
+            Assert.True(SpinWait.SpinUntil(() => list.Items.Count > 2, 10000));
+            Assert.Equal(new[] { "[ann] hello", "[ann] again", "[ann] " + longLine }, list.Items.Cast<ListBoxItem>().Select(item => item.Content));
             var first = (ListBoxItem)list.Items[0];
             Assert.Equal(224, first.Width);
             Assert.Same(Application.Current.Resources["ListBoxItemStyle"], first.Style);
