@@ -40,7 +40,8 @@ namespace NetworkC
                 e.Completed -= OnSocketConnectCompleted;
                 e.Completed += OnSocketReceive;
                 Socket socket = (Socket)e.UserToken;
-                socket.ReceiveAsync(e);
+                if (!socket.ReceiveAsync(e))
+                    OnSocketReceive(socket, e);
             }
             else
             {

@@ -83,9 +83,10 @@ namespace SilverlightSocketClient.Tests
         }
 
         [Fact]
-        public void WithoutServerTheStartAndAnActionAlert()
+        public void WithoutServerTheStartAndAnActionAlertAndTheAppGoesOn()
         {
             Assert.Equal("alert: ConnectionRefused\nalert: Transport endpoint is not connected\n", running.WithoutServer);
+            Assert.False(running.EndedWhenTheServerWent);
         }
     }
 }

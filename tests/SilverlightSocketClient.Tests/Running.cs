@@ -1,16 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
 namespace SilverlightSocketClient.Tests
 {
-    // Once for the test run (Page is a singleton): the host with no server running, then the chat server
-    // and the app in this process, as the host joins them.
+    // Once for the test run (Page is a singleton): the host with no server running, then with one that goes away,
+    // then the chat server and the app in this process, as the host joins them.
     public sealed class Running : IDisposable
     {
         public readonly string WithoutServer;
+        public readonly bool EndedWhenTheServerWent;
         private readonly Process server;
         private readonly List<string> lines = new List<string>();
 
@@ -23,6 +26,15 @@ namespace SilverlightSocketClient.Tests
                 host.StandardInput.Write("IDTextBox=ann\nPWTextBox=the password\nLoginButton\n");
                 host.StandardInput.Close();
                 WithoutServer = alert + "\n" + host.StandardOutput.ReadToEnd();
+            }
+            var listener = new TcpListener(IPAddress.Loopback, 4530); // a server that closes the connection at once
+            listener.Start();
+            using (var host = Start("SilverlightHost.dll"))
+            {
+                listener.AcceptSocket().Close();
+                listener.Stop();
+                EndedWhenTheServerWent = host.WaitForExit(2000);
+                host.Kill();
             }
             server = Start("ChatServer.dll");
             server.OutputDataReceived += (sender, e) => { lock (lines) lines.Add(e.Data); };
