@@ -21,13 +21,13 @@ namespace LogicC
             {
                 reader = new StringReader(data);
 
-                if (data.Contains("ChatData"))
+                if (data.Contains("<ChatData"))
                 {
                     ChatDataManager chatDataManager = new ChatDataManager(data.ToString());
                     ChatMsgHandler d = new ChatMsgHandler(UpdateChatMsgData);
                     Page.Instance.Dispatcher.BeginInvoke(d, new object[] { chatDataManager.chatData });
                 }
-                else if (data.Contains("LoginSuccessData"))
+                else if (data.Contains("<LoginSuccessData"))
                 {
                     LoginSuccessDataManager loginSuccessDataManager = new LoginSuccessDataManager(data.ToString());
                     Page.Instance.Dispatcher.BeginInvoke(Page.Instance.uiControl.accountUI.LoginSuccessAnimation);

@@ -67,7 +67,7 @@ namespace NetworkC
                 eve.RemoteEndPoint = endPoint;
                 eve.Completed += new EventHandler<SocketAsyncEventArgs>(OnSend);
                 socket.SendAsync(eve);
-                return Encoding.UTF8.GetString(eve.Buffer, eve.Offset, eve.BytesTransferred);
+                return Encoding.UTF8.GetString(eve.Buffer, eve.Offset, eve.Count);
             }
             else
             {
