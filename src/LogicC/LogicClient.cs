@@ -23,13 +23,12 @@ namespace LogicC
 
                 if (data.Contains("<ChatData"))
                 {
-                    ChatDataManager chatDataManager = new ChatDataManager(data.ToString());
-                    ChatMsgHandler d = new ChatMsgHandler(UpdateChatMsgData);
-                    Page.Instance.Dispatcher.BeginInvoke(d, new object[] { chatDataManager.chatData });
+                    ChatDataManager chatDataManager = new ChatDataManager(data);
+                    Page.Instance.Dispatcher.BeginInvoke(new ChatMsgHandler(UpdateChatMsgData), new object[] { chatDataManager.chatData });
                 }
                 else if (data.Contains("<LoginSuccessData"))
                 {
-                    LoginSuccessDataManager loginSuccessDataManager = new LoginSuccessDataManager(data.ToString());
+                    LoginSuccessDataManager loginSuccessDataManager = new LoginSuccessDataManager(data);
                     Page.Instance.Dispatcher.BeginInvoke(Page.Instance.uiControl.accountUI.LoginSuccessAnimation);
                 }
             }
@@ -43,7 +42,7 @@ namespace LogicC
             }
         }
 
-        private delegate void ChatMsgHandler(ChatData chateData);
+        private delegate void ChatMsgHandler(ChatData chatData);
         private void UpdateChatMsgData(ChatData chatData)
         {
             Page.Instance.uiControl.accountUI.ChatListBoxAdd(chatData.ChatMsg, chatData.NickName, chatData.Type);
@@ -57,7 +56,7 @@ namespace LogicC
             }
 
             LoginDataManager loginDataManager = new LoginDataManager(id, pw);
-            Page.Instance.networkClient.DataSend(loginDataManager.GetXML().ToString());
+            Page.Instance.networkClient.DataSend(loginDataManager.GetXML());
         }
 
         public void SendChatMsg(string chatMsg, string nickName)
@@ -68,7 +67,7 @@ namespace LogicC
             }
 
             ChatDataManager chatDataManager = new ChatDataManager(chatMsg, nickName, ChatType.NormalChat);
-            Page.Instance.networkClient.DataSend(chatDataManager.GetXML().ToString());
+            Page.Instance.networkClient.DataSend(chatDataManager.GetXML());
         }
 
         public void SendRegisterMsg(string id, string emailAddress)
@@ -79,7 +78,7 @@ namespace LogicC
             }
 
             RegisterDataManager registerDataManager = new RegisterDataManager(id, emailAddress);
-            Page.Instance.networkClient.DataSend(registerDataManager.GetXML().ToString());
+            Page.Instance.networkClient.DataSend(registerDataManager.GetXML());
         }
 
         public void SendActiveCodeMsg(string id, string activeCode)
@@ -90,7 +89,7 @@ namespace LogicC
             }
 
             ActiveCodeDataManager activeCodeDataManager = new ActiveCodeDataManager(id, activeCode);
-            Page.Instance.networkClient.DataSend(activeCodeDataManager.GetXML().ToString());
+            Page.Instance.networkClient.DataSend(activeCodeDataManager.GetXML());
         }
     }
 }
