@@ -71,7 +71,7 @@ namespace NetworkC
             }
             else
             {
-                throw new System.Net.Sockets.SocketException(10057);
+                throw new SocketException((int)SocketError.NotConnected);
             }
         }
 
