@@ -46,12 +46,12 @@ namespace SilverlightSocketClient.UIEvent
 
         public void ChatListBoxAdd(string chatMsg, string nickName, ChatType type)
         {
-            ListBoxItem temp = new ListBoxItem();
-            temp.Content =  "[" + nickName + "] " + chatMsg  ;
-            temp.Width = 224;
-            temp.Style = App.Current.Resources["ListBoxItemStyle"] as Style;
+            ListBoxItem item = new ListBoxItem();
+            item.Content = "[" + nickName + "] " + chatMsg;
+            item.Width = 224;
+            item.Style = App.Current.Resources["ListBoxItemStyle"] as Style;
 
-            ChatListBox.Items.Add(temp);
+            ChatListBox.Items.Add(item);
         }
 
         public void LoginSuccessAnimation()
